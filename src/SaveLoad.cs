@@ -86,8 +86,8 @@ public class SaveLoad : MonoBehaviour
 
     public static void ClearForNewGame()
     {
-        // Only star keys for levels 0 to 11 are removed; higher level numbers keep their ratings.
-        for (int i = 0; i < 12; i++)
+        // Star keys are removed for every level, 1 to 12.
+        for (int i = 1; i <= 12; i++)
 		{
 			if(PlayerPrefs.HasKey("level_persent_" + i.ToString()))
 			{
