@@ -73,7 +73,9 @@ namespace GameHost
                 if (sprite == null || !sprite.enabled || !go.activeInHierarchy) continue;
                 Animator animator = go.GetComponent<Animator>();
                 string state = animator != null && animator.runtimeAnimatorController != null ? " [" + animator.GetCurrentStateName(0) + "]" : "";
-                s.AppendLine(go.name + " " + go.transform.position + " " + sprite.sprite?.name + state);
+                Weapon weapon = go.GetComponent<Weapon>();
+                string ammo = weapon != null ? " ammo " + weapon.ClipAmmo + "/" + weapon.MaxAmmo : "";
+                s.AppendLine(go.name + " " + go.transform.position + " " + sprite.sprite?.name + state + ammo);
             }
             foreach (string label in GUI.Labels) s.AppendLine("label \"" + label + "\"");
             foreach (GameObject go in Engine.Objects)

@@ -17,6 +17,7 @@ namespace GameHost
             Engine.RegisterScene("endscene", () => Page(UIInfo.ButtonType.Exit, "MainMenu", UIInfo.TextType.EndText));
             Engine.RegisterScene("levels", Levels);
             Engine.RegisterScene("loading", Loading);
+            for (int level = 1; level <= 12; level++) Engine.RegisterScene(level.ToString(), LevelScene.Build);
         }
 
         static void SceneSettings(SimpleScenecontroller.SceneType type)

@@ -702,7 +702,7 @@ public class MyPlayerController : MonoBehaviour
 
         // Health is kept within 0..100. Reaching 0 triggers death through the setter before the
         // hit state is tried.
-        Health = Mathf.Clamp(Health + damage, 0, 100);
+        Health = Mathf.Clamp(Health - damage, 0, 100);
 
         OnStateChange(CharacterStates.hit);
 

@@ -126,7 +126,7 @@ public class SceneController : MonoBehaviour {
                     resultStars = 3;
                 SaveLoad.SavePercentOfLevel(GameManager.Instance.level, resultStars);
                 SaveLoad.Save();
-                GameObject.FindGameObjectWithTag("WinCanvas").GetComponent<WinCanvasController>().StartCoroutine("addScoreOneByOne", score);
+                GameObject.FindGameObjectWithTag("WinCanvas").GetComponent<WinCanvasController>().StartCoroutine("addScoreOneByOne");
                 WinCanvas.enabled = true;
                 break;
             case levelState.levelFailed:

@@ -11,7 +11,7 @@ public class UIController : MonoBehaviour {
 	}
 	
 	public void UpdateUI () {
-        // Unity clamps fillAmount to the 0..1 range.
-        healthUI.fillAmount = SceneController.Instance._playerController.health;
+        // Health on a 0 to 100 scale maps to fill 0 to 1.
+        healthUI.fillAmount = SceneController.Instance._playerController.health * 0.01f;
     }
 }

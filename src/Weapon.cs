@@ -36,7 +36,7 @@ public class Weapon : MonoBehaviour
         // A negative X scale mirrors the muzzle flash for a left-facing shot.
         fire_effect.transform.localScale = facing_right ? new Vector3(1, 1, 1) : new Vector3(-1, 1, 1);
         fire_effect.Play();
-        ClipAmmo++;
+        ClipAmmo--;
         StartCoroutine("fire_coroutine", facing_right);
     }
 

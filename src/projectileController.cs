@@ -47,7 +47,7 @@ public class projectileController : MonoBehaviour {
                 }
                 else
                 {
-                    StartCoroutine("blink", 0.1f);
+                    StartCoroutine("blink");
                 }
                 break;
             case shooter.enemy:
@@ -66,7 +66,7 @@ public class projectileController : MonoBehaviour {
                 }
                 else
                 {
-                    StartCoroutine("blink", 0.1f);
+                    StartCoroutine("blink");
                 }
                 break;
 

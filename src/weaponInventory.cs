@@ -18,9 +18,11 @@ public class weaponInventory : MonoBehaviour {
     public bool inventoryIsOpened;
     public void Start()
     {
-        // Restores the saved weapon types when the scene starts.
+        // Restores the saved weapon types when the scene starts. The pistol is read first, since
+        // setting the rifle saves both slots.
+        int secondWeapon = GameManager.Instance.secondWeapon;
         SetWeaponRifle(GameManager.Instance.firstWeapon);
-        SetWeaponPistol(GameManager.Instance.secondWeapon);
+        SetWeaponPistol(secondWeapon);
     }
     public void SetWeaponRifle(int wpnType)
     {

@@ -174,6 +174,20 @@ public class MenuTests : GameTest
     }
 
     [Fact]
+    public void J6_Loading_labels_then_loads_the_level_after_a_second()
+    {
+        Click("Levels");
+        Wait(0.1f);
+        Click("Level1");
+        Wait(0.02f);
+        Assert.Equal("Загрузка...", Find<Text>("LoadingText").text);
+        Wait(0.9f);
+        Assert.Equal("loading", Engine.SceneName);
+        Wait(0.2f);
+        Assert.Equal("1", Engine.SceneName);
+    }
+
+    [Fact]
     public void J7_Story_help_mission_and_end_screens_show_their_texts_and_go_on()
     {
         Click("Help");

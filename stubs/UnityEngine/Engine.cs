@@ -209,7 +209,7 @@ namespace UnityEngine
         internal static T AddComponent<T>(GameObject go, T c) where T : Component
         {
             go.Attach(c);
-            if (c is MonoBehaviour mb && go.awoken && !building && go.activeInHierarchy && !go.prefab) Awake(mb);
+            if (c is MonoBehaviour mb && !building && go.activeInHierarchy && !go.prefab) { go.awoken = true; Awake(mb); }
             return c;
         }
 

@@ -14,10 +14,12 @@ namespace UnityEngine
 
     public static class AudioListener { public static bool pause; }
 
-    // Plays on the unscaled clock: a clip plays until its length has run out, or until Stop if looped.
+    // Plays on the unscaled clock: a clip plays until its length has run out, or until Stop if looped;
+    // giving it another clip stops the one playing, as in Unity.
     public class AudioSource : Behaviour
     {
-        public AudioClip clip;
+        AudioClip source;
+        public AudioClip clip { get { return source; } set { if (value != source) playing = null; source = value; } }
         public bool loop;
         public float volume = 1f;
         AudioClip playing;

@@ -93,13 +93,6 @@ namespace UnityEngine
                 rb.transform.position += (Vector3)(rb.velocity * dt);
             }
             List<Collider2D> colliders = Colliders();
-            foreach (Collider2D c in colliders)
-            {
-                Rigidbody2D rb = c.attachedRigidbody;
-                if (c.isTrigger || rb == null || rb.bodyType != RigidbodyType2D.Dynamic) continue;
-                foreach (Collider2D solid in colliders)
-                    if (!solid.isTrigger && !Moving(solid.attachedRigidbody)) PushOut(rb, c.bounds, solid.bounds);
-            }
             var now = new HashSet<(Collider2D, Collider2D)>();
             for (int i = 0; i < colliders.Count; i++)
                 for (int j = i + 1; j < colliders.Count; j++)
@@ -112,6 +105,13 @@ namespace UnityEngine
             var began = new List<(Collider2D, Collider2D)>();
             foreach (var pair in now) if (!touching.Contains(pair)) began.Add(pair);
             touching = now;
+            foreach (Collider2D c in colliders)
+            {
+                Rigidbody2D rb = c.attachedRigidbody;
+                if (c.isTrigger || rb == null || rb.bodyType != RigidbodyType2D.Dynamic) continue;
+                foreach (Collider2D solid in colliders)
+                    if (!solid.isTrigger && !Moving(solid.attachedRigidbody)) PushOut(rb, c.bounds, solid.bounds);
+            }
             foreach (var (a, b) in began)
             {
                 if (a.isTrigger || b.isTrigger)
