@@ -26,6 +26,7 @@ public class OrckAttackController : MonoBehaviour, IAttack {
 	}
 
 	public void OnStateCycle() {
+        PlayerDistanceControl();
         // A hit lands only between attackTimeToCheckHit and the clip end, at most once per cycle,
         // and never while the player is jumping or falling.
         if (enemy._animator.GetCurrentAnimatorStateInfo(0).normalizedTime >= enemy.attackTimeToCheckHit) {

@@ -32,6 +32,7 @@ public class RoarAttackController : MonoBehaviour, IAttack {
 
     public void OnStateCycle()
     {
+        PlayerDistanceControl();
         // Damage lands once per clip loop: after attackTimeToCheckHit of the clip and before it
         // ends, then canAttack blocks repeats.
         if (enemy._animator.GetCurrentAnimatorStateInfo(0).normalizedTime >= enemy.attackTimeToCheckHit && enemy.canAttack && enemy.playerIsNear)

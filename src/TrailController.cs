@@ -17,6 +17,11 @@ public class TrailController : MonoBehaviour {
         enemy = GetComponent<MyEnemyController>();
     }
 
+    // Started on every enable, since deactivating the enemy stops it.
+    void OnEnable () {
+        StartCoroutine("SpawnParticle");
+    }
+
     IEnumerator SpawnParticle()
     {
         while (true)

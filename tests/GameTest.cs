@@ -34,6 +34,11 @@ public abstract class GameTest : IDisposable
 
     protected static void Click(string name) { Assert.True(Commands.Click(name), "no button " + name); }
     protected static void Wait(float seconds) { Engine.Run(seconds); }
+    protected static void WaitUntil(Func<bool> done, float seconds = 5f)
+    {
+        for (float t = 0; t < seconds && !done(); t += Engine.FrameTime) Engine.Step();
+        Assert.True(done(), "not within " + seconds + " s");
+    }
     protected static GameObject Find(string name) { return Engine.Objects.Find(o => o.name == name); }
     protected static T Find<T>(string name) { return Find(name).GetComponent<T>(); }
     protected static string Label(string button) { return Find(button).GetComponentInChildren<UnityEngine.UI.Text>().text; }

@@ -1,0 +1,167 @@
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+public class EnemyTests : LevelTest
+{
+    static MyEnemyController Enemy(string name) { return Find<MyEnemyController>(name); }
+
+    // Twenty units off, the enemy group switches the enemy on, as when the hero walks up to it.
+    static void Approach(string enemy, float x)
+    {
+        Place(Hero.gameObject, Find(enemy).transform.position.x - 20);
+        Wait(0.2f);
+        Place(Hero.gameObject, x);
+    }
+
+    [Fact]
+    public void J16_Bullets_blink_out_on_other_things_and_are_gone_after_a_second_or_out_of_sight()
+    {
+        Click("Forward");
+        Click("Fire");
+        Wait(0.3f);
+        Assert.Equal(1, Count("bullet(Clone)"));
+        Wait(0.9f);
+        Assert.Equal(0, Count("bullet(Clone)"));
+
+        Click("Stop");
+        Click("Fire");
+        Wait(0.3f);
+        Place(Find("bullet(Clone)"), 20, 1.1f);
+        Assert.Equal(0, Count("bullet(Clone)"));
+
+        Place(Hero.gameObject, -9.5f, -1.5f);
+        Click("Fire");
+        var seen = new HashSet<bool>();
+        for (int i = 0; i < 20; i++)
+        {
+            Wait(0.02f);
+            GameObject bullet = Find("bullet(Clone)");
+            if (bullet != null) seen.Add(bullet.GetComponent<SpriteRenderer>().enabled);
+        }
+        Assert.Equal(2, seen.Count);
+    }
+
+    [Fact]
+    public void J18_Knife_replaces_the_gun_near_an_enemy_kills_with_one_blow_and_gives_the_gun_back()
+    {
+        Approach("Roar", 88.7f);
+        Wait(0.2f);
+        Assert.Equal(Weapon.WeaponType.knife, Weapons.currentWeapon.weaponType);
+        Assert.Equal(Weapon.WeaponType.thompson, Weapons.previousWeapon.weaponType);
+        Click("Fire");
+        Assert.True(Enemy("Roar").dead);
+        Wait(0.3f);
+        Assert.Equal(Weapon.WeaponType.thompson, Weapons.currentWeapon.weaponType);
+        Assert.False(Weapons.knife.gameObject.activeSelf);
+    }
+
+    [Fact]
+    public void J21_Patrol_idles_and_patrols_turns_at_points_raises_dust_and_wakes_when_near()
+    {
+        Wait(0.2f);
+        Assert.False(Find("Roar").activeSelf);
+        Assert.False(Enemy("Orc").enabled);
+        Approach("Roar", 68);
+        Assert.True(Find("Roar").activeSelf);
+        Assert.True(Enemy("Orc").enabled && Find<Collider2D>("Orc").enabled);
+        Assert.Equal(RigidbodyType2D.Dynamic, Find<Rigidbody2D>("Orc").bodyType);
+
+        MyEnemyController roar = Enemy("Roar");
+        var states = new HashSet<MyEnemyController.CharacterStates>();
+        var directions = new HashSet<float>();
+        int dust = 0;
+        for (int i = 0; i < 400; i++)
+        {
+            Wait(0.02f);
+            states.Add(roar._currentState);
+            directions.Add(roar._movementSettings.velocityX);
+            dust = System.Math.Max(dust, Count("enemy_dust(Clone)"));
+        }
+        Assert.Contains(MyEnemyController.CharacterStates.idle, states);
+        Assert.Contains(MyEnemyController.CharacterStates.patrol, states);
+        Assert.Equal(new HashSet<float> { 1f, -1f }, directions);
+        Assert.InRange(roar.transform.position.x, 86.5f, 93.5f);
+        Assert.True(dust > 0);
+    }
+
+    [Fact]
+    public void J22_Ranged_enemy_faces_the_hero_and_shoots_again_after_its_delay()
+    {
+        Approach("Goblin", 56);
+        Wait(0.2f);
+        MyEnemyController goblin = Enemy("Goblin");
+        Assert.False(goblin._movementSettings.facingRight);
+        Assert.Equal(Vector2.zero, goblin._movementSettings.velocity);
+        Wait(1f);
+        Assert.Equal(90, Hero.Health);
+        Wait(2.5f);
+        Assert.Equal(80, Hero.Health);
+    }
+
+    [Fact]
+    public void J23_Melee_enemies_hit_once_a_loop_while_near_and_patrol_when_he_leaves()
+    {
+        Approach("Orc", 76.2f);
+        Wait(1.75f);
+        Assert.Equal(75, Hero.Health);
+        Wait(0.8f);
+        Assert.Equal(50, Hero.Health);
+        Place(Hero.gameObject, 70);
+        Wait(0.2f);
+        Assert.NotEqual(MyEnemyController.CharacterStates.attack, Enemy("Orc")._currentState);
+
+        Hero.AddHealth(100);
+        Approach("Roar", 88.8f);
+        Wait(2.1f);
+        Assert.Equal(75, Hero.Health);
+        Wait(1f);
+        Assert.Equal(50, Hero.Health);
+        Place(Hero.gameObject, 84);
+        Wait(0.2f);
+        Assert.NotEqual(MyEnemyController.CharacterStates.attack, Enemy("Roar")._currentState);
+        Wait(2f);
+        Assert.Equal(50, Hero.Health);
+    }
+
+    [Fact]
+    public void J24_Enemy_is_hit_turns_to_the_hero_then_dies_blinks_and_is_removed()
+    {
+        Approach("Roar", 84);
+        MyEnemyController roar = Enemy("Roar");
+        Wait(2f);
+        Assert.IsType<AnimatorOverrideController>(roar._animator.runtimeAnimatorController);
+        Assert.Contains(((AnimatorOverrideController)roar._animator.runtimeAnimatorController)["enemy_death"], ResourcesController._Instance.enemyDeaths);
+        roar._movementSettings.facingRight = true;
+        Click("Fire");
+        WaitUntil(() => roar.Health < 100);
+        Assert.Equal(65, roar.Health);
+        Assert.Equal("hit", roar._animator.GetCurrentStateName(0));
+        Assert.StartsWith("enemy_hit", SoundManager.Instance.efxSource.clip.name);
+        Wait(0.5f);
+        Assert.False(roar._movementSettings.facingRight);
+
+        for (int i = 0; i < 2; i++) { Click("Fire"); Wait(0.3f); }
+        WaitUntil(() => roar.dead);
+        Assert.Equal("head_defeat", roar.head.GetComponent<SpriteRenderer>().sprite.name);
+        Assert.False(roar.GetComponent<Collider2D>().enabled || roar.GetComponent<Rigidbody2D>().simulated);
+        Assert.StartsWith("enemy_death", SoundManager.Instance.efxSource.clip.name);
+        var shown = new HashSet<bool>();
+        for (int i = 0; i < 100; i++) { Wait(0.02f); if (roar) shown.Add(roar.GetComponent<SpriteRenderer>().enabled); }
+        Assert.Equal(2, shown.Count);
+        Wait(2f);
+        Assert.Null(Find("Roar"));
+    }
+
+    [Fact]
+    public void J25_Ally_loses_health_to_enemy_shots_until_it_is_gone()
+    {
+        Approach("Goblin", 40);
+        AllyController ally = Find<AllyController>("Ally");
+        Wait(4f);
+        Assert.True(ally.health < 100);
+        Wait(20f);
+        Assert.Null(Find("Ally"));
+    }
+}
