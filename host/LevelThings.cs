@@ -123,6 +123,71 @@ namespace GameHost
 
         static void Collectibles()
         {
+            GameObject sparkle = Effect("pick_effect");
+            GameObject group = Obj("Coins");
+            group.AddComponent<CollectGroupController>();
+            for (int i = 0; i < 4; i++) Collectible(group.transform, "coin", 12 + i, CollectiblesController.ItemType.coin, 5, sparkle);
+            Collectible(group.transform, "gem", 16, CollectiblesController.ItemType.gem, 20, sparkle);
+            Collectible(null, "potion", 18, CollectiblesController.ItemType.potion, 20, sparkle).tag = "Potion";
+
+            GameObject chest = Obj("Chest", null, 21, 0);
+            Sprite(chest, "chest");
+            Box(chest, 0.9f, 0.7f, 0.35f, true);
+            ChestController chestScript = chest.AddComponent<ChestController>();
+            chestScript.open_chest = Art.Sprite("chest_open");
+            chestScript.effect = Effect("chest_effect");
+
+            GameObject coins = Effect("crate_coins");
+            SpawnCollectibleItem spawn = coins.AddComponent<SpawnCollectibleItem>();
+            spawn.itemType = SpawnCollectibleItem.SpawnCollectiblesType.coins;
+            spawn.item = 10;
+            spawn.timeBeforeDestroy = 2f;
+            GameObject crate = Obj("Crate", null, 24, 0);
+            Sprite(crate, "crate");
+            Box(crate, 0.9f, 0.9f, 0.45f, true);
+            CrateController crateScript = crate.AddComponent<CrateController>();
+            crateScript.effects = new List<GameObject> { Effect("crate_debris"), coins };
+            crateScript.delay_before_destroy = 2f;
+
+            GameObject captive = Obj("Captive", null, 27, 0);
+            Sprite(captive, "captive");
+            Box(captive, 0.8f, 1.8f, 0.9f, true);
+            Animator(captive, "captive_", ("tied", 1f), ("free", 1f));
+            PeasantController peasant = captive.AddComponent<PeasantController>();
+            peasant.head = Obj("head", captive.transform, 0, 1.6f);
+            Sprite(peasant.head, "captive_head");
+            peasant.head_normal = Art.Sprite("captive_head");
+            peasant.head_wink = Art.Sprite("captive_wink");
+            peasant.head_defeat = Art.Sprite("captive_defeat");
+            peasant.wink_time = new List<float> { 2f, 3f };
+            peasant.before_blink = 0.5f;
+            peasant.before_delete = 3f;
+            peasant.rope = Obj("Rope", captive.transform, 0, 0.9f);
+            Sprite(peasant.rope, "rope");
+            captive.AddComponent<Item>().item = 30;
+
+            GameObject eggs = Obj("Eggs", null, 30, 0);
+            Sprite(eggs, "eggs");
+            Box(eggs, 1f, 0.8f, 0.4f, true);
+            eggs.AddComponent<AudioSource>();
+            Animator(eggs, "eggs_", ("hatch", 2f)).enabled = false;
+            eggs_controller eggsScript = eggs.AddComponent<eggs_controller>();
+            eggsScript.ufoClip = Art.Clip("ufo", 2f);
+            eggsScript.delay = 2f;
+        }
+
+        // A group's coins and gem wait, colliders and animators off, until one of them is seen.
+        static GameObject Collectible(Transform group, string name, float x, CollectiblesController.ItemType type, int value, GameObject effect)
+        {
+            GameObject go = Obj(name, group, x, 1f);
+            Sprite(go, name);
+            Box(go, 0.5f, 0.5f, 0, true).enabled = group == null;
+            if (group != null) Animator(go, name + "_", ("spin", 0.5f)).enabled = false;
+            CollectiblesController item = go.AddComponent<CollectiblesController>();
+            item.itemType = type;
+            item.value = value;
+            item.effect = effect;
+            return go;
         }
     }
 }

@@ -93,11 +93,13 @@ public class EnemyTests : LevelTest
         Wait(0.2f);
         MyEnemyController goblin = Enemy("Goblin");
         Assert.False(goblin._movementSettings.facingRight);
+        WaitUntil(() => Find("enemy_bullet(Clone)") != null, 2.5f);
         Assert.Equal(Vector2.zero, goblin._movementSettings.velocity);
-        Wait(1f);
-        Assert.Equal(90, Hero.Health);
-        Wait(2.5f);
-        Assert.Equal(80, Hero.Health);
+        Assert.True(goblin.GetComponent<GoblinAttackController>().fire_effect.isPlaying);
+        WaitUntil(() => Hero.Health == 90, 3f);
+        float first = Time.time;
+        WaitUntil(() => Hero.Health == 80, 3f);
+        Assert.True(Time.time - first >= 1.5f);
     }
 
     [Fact]
