@@ -10,7 +10,8 @@ namespace GameHost
     // the feet): the ground runs from -8 to 160 with the DeadZone below it; the hero starts at 0;
     // coins and a gem 12-16, a potion 18, a chest 21, a crate 24, a captive 27, eggs 30, a mine 34,
     // a trap 40; the ally 55, the ranged enemy 60, the orc 75 (dormant until the hero comes near),
-    // the roar enemy 90, patrol points 3 units either side of each enemy; the WonArea at 110.
+    // the roar enemy 90, patrol points 3 units either side of each enemy; the WonArea at 110 and a
+    // wall at 130 that ends the way.
     public static partial class LevelScene
     {
         public const int GroundLayer = 8, PlayerLayer = 9, EnemyLayer = 10, AllyLayer = 11;
@@ -32,6 +33,9 @@ namespace GameHost
             Box(ground, 168, 1);
             Box(Obj("DeadZone", null, 76, -10, "DeadZone"), 300, 2, 0, true);
             Box(Obj("WonArea", null, 110, 0, "WonArea"), 2, 10, 5, true);
+            GameObject wall = Obj("Wall", null, 130, 0, layer: GroundLayer);
+            Sprite(wall, "wall");
+            Box(wall, 1, 20, 10);
 
             MyPlayerController hero = Hero(scene);
             Hud(scene, hero);
@@ -112,8 +116,8 @@ namespace GameHost
             return hero;
         }
 
-        public static readonly Weapon.WeaponType[] Rifles = { Weapon.WeaponType.thompson, Weapon.WeaponType.ppsh, Weapon.WeaponType.mp40 };
-        public static readonly Weapon.WeaponType[] Pistols = { Weapon.WeaponType.tt, Weapon.WeaponType.nagan, Weapon.WeaponType.luger, Weapon.WeaponType.colt };
+        static readonly Weapon.WeaponType[] Rifles = { Weapon.WeaponType.thompson, Weapon.WeaponType.ppsh, Weapon.WeaponType.mp40 };
+        static readonly Weapon.WeaponType[] Pistols = { Weapon.WeaponType.tt, Weapon.WeaponType.nagan, Weapon.WeaponType.luger, Weapon.WeaponType.colt };
         static readonly List<Weapon> rifles = new List<Weapon>(), pistols = new List<Weapon>();
 
         static void Weapons(GameObject hero)
