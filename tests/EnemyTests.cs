@@ -128,6 +128,21 @@ public class EnemyTests : LevelTest
     }
 
     [Fact]
+    public void J23_Orc_does_not_hit_the_hero_in_the_air()
+    {
+        Approach("Orc", 75.8f);
+        for (int i = 0; i < 150; i++)
+        {
+            if (Hero.transform.position.y < 0.5f) Place(Hero.gameObject, 75.8f, 1f);
+            else Wait(0.02f);
+        }
+        Assert.Equal(MyEnemyController.CharacterStates.attack, Enemy("Orc")._currentState);
+        Assert.Equal(100, Hero.Health);
+        Wait(2f);
+        Assert.True(Hero.Health < 100);
+    }
+
+    [Fact]
     public void J24_Enemy_is_hit_turns_to_the_hero_then_dies_blinks_and_is_removed()
     {
         Approach("Roar", 84);
