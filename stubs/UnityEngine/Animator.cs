@@ -76,8 +76,8 @@ namespace UnityEngine
 
     public struct AnimatorStateInfo
     {
-        public int fullPathHash, shortNameHash;
-        public float normalizedTime, length;
+        public int fullPathHash;
+        public float normalizedTime;
     }
 
     public class Animator : Behaviour
@@ -141,24 +141,17 @@ namespace UnityEngine
             return new AnimatorStateInfo
             {
                 fullPathHash = StringToHash(ctrl[layer].name + "." + state),
-                shortNameHash = StringToHash(state),
-                length = length,
                 normalizedTime = length > 0 ? layers[layer].time / length : 1f
             };
         }
 
         public void SetFloat(int id, float value) { parameters[id] = value; }
-        public void SetFloat(string name, float value) { SetFloat(StringToHash(name), value); }
         public float GetFloat(int id) { return parameters.TryGetValue(id, out float v) ? v : 0f; }
         public float GetFloat(string name) { return GetFloat(StringToHash(name)); }
         public void SetInteger(int id, int value) { parameters[id] = value; }
-        public void SetInteger(string name, int value) { SetInteger(StringToHash(name), value); }
         public int GetInteger(string name) { return (int)GetFloat(name); }
         public void SetTrigger(string name) { parameters[StringToHash(name)] = 1f; }
-        public bool GetTrigger(string name) { return GetFloat(name) != 0f; }
-
         public void SetLayerWeight(int layer, float weight) { if (Init() != null) layers[layer].weight = weight; }
-        public float GetLayerWeight(int layer) { return Init() != null ? layers[layer].weight : 0f; }
 
         internal void Step(float dt)
         {
@@ -172,7 +165,7 @@ namespace UnityEngine
                     if (t.from != null && t.from != layers[i].state) continue;
                     if (t.trigger != null)
                     {
-                        if (!GetTrigger(t.trigger)) continue;
+                        if (GetFloat(t.trigger) == 0f) continue;
                         parameters.Remove(StringToHash(t.trigger));
                     }
                     else if (t.to == layers[i].state || !t.when(this)) continue;

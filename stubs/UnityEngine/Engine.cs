@@ -14,7 +14,7 @@ namespace UnityEngine
         // Every error that a script raised in a message, in a coroutine or through Debug.LogError.
         public static readonly List<string> Errors = new List<string>();
         public static string SceneName { get; private set; } = "";
-        public static long Frame { get; private set; }
+        static long frame;
         public static bool QuitRequested { get; internal set; }
         internal static double time, realTime;
         internal static readonly HashSet<KeyCode> keysUp = new HashSet<KeyCode>();
@@ -37,7 +37,7 @@ namespace UnityEngine
             coroutines.Clear(); invokes.Clear(); destroys.Clear(); pendingKeys.Clear(); keysUp.Clear(); Errors.Clear();
             Physics2D.Clear(); Camera.Clear(); GUI.labels.Clear();
             pendingScene = null; focusSent = false; QuitRequested = false; SceneName = "";
-            time = realTime = 0; Frame = 0; Time.timeScale = 1f; AudioListener.pause = false;
+            time = realTime = 0; frame = 0; Time.timeScale = 1f; AudioListener.pause = false;
             Random.InitState(1);
         }
 
@@ -84,7 +84,7 @@ namespace UnityEngine
 
         public static void Step()
         {
-            Frame++;
+            frame++;
             keysUp.Clear(); keysUp.UnionWith(pendingKeys); pendingKeys.Clear();
             realTime += FrameTime;
             time += FrameTime * Time.timeScale;
@@ -273,7 +273,7 @@ namespace UnityEngine
             try { more = c.routine.MoveNext(); }
             catch (Exception e) { Report(e, c.owner.GetType().Name + "." + c.name); more = false; }
             if (!more) { c.done = true; return; }
-            c.readyFrame = Frame + 1;
+            c.readyFrame = frame + 1;
             c.resumeAt = c.routine.Current is WaitForSeconds w ? time + w.seconds : 0;
         }
 
@@ -297,7 +297,7 @@ namespace UnityEngine
             {
                 if (c.done) continue;
                 if (c.owner.destroyed || !c.owner.go.activeInHierarchy) { c.done = true; continue; }
-                if (Frame >= c.readyFrame && time + 1e-6 >= c.resumeAt) Advance(c);
+                if (frame >= c.readyFrame && time + 1e-6 >= c.resumeAt) Advance(c);
             }
             coroutines.RemoveAll(c => c.done);
         }
@@ -343,7 +343,7 @@ namespace UnityEngine
         // A live copy of the original's hierarchy: public and [SerializeField] fields of the scripts
         // and the state of the engine's components are copied, references into the hierarchy point
         // at the copies.
-        internal static T Instantiate<T>(T original, Vector3? position, Quaternion? rotation) where T : Object
+        internal static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
         {
             GameObject source = original as GameObject ?? (original as Component).gameObject;
             var map = new Dictionary<Object, Object>();
@@ -351,8 +351,8 @@ namespace UnityEngine
             copy.name = source.name + "(Clone)";
             foreach (var pair in map)
                 if (pair.Key is Component c && !(c is Transform)) CopyFields(c, (Component)pair.Value, map);
-            if (position.HasValue) copy.transform.position = position.Value;
-            if (rotation.HasValue) copy.transform.rotation = rotation.Value;
+            copy.transform.position = position;
+            copy.transform.rotation = rotation;
             if (!building) Wake(copy);
             return (T)map[original];
         }

@@ -38,7 +38,6 @@ namespace UnityEngine
             GameObject go = obj as GameObject ?? (obj as Component)?.gameObject;
             if (go != null) go.transform.root.gameObject.kept = true;
         }
-        public static T Instantiate<T>(T original) where T : Object { return Engine.Instantiate(original, null, null); }
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
         {
             return Engine.Instantiate(original, position, rotation);
@@ -189,7 +188,6 @@ namespace UnityEngine
 
         public Transform parent { get { return parentTransform; } set { SetParent(value); } }
         public Transform root { get { return parentTransform == null ? this : parentTransform.root; } }
-        public int childCount { get { return children.Count; } }
 
         // Keeps the local position, scale and rotation under the new parent.
         public void SetParent(Transform p)

@@ -59,7 +59,6 @@ namespace UnityEngine
     {
         public Collider2D collider;
         public float distance;
-        public Vector2 point;
         public Transform transform { get { return collider?.transform; } }
         public static implicit operator bool(RaycastHit2D hit) { return hit.collider != null; }
     }
@@ -153,7 +152,7 @@ namespace UnityEngine
             {
                 if ((layerMask & (1 << c.gameObject.layer)) == 0) continue;
                 if (RayBox(origin, d, c.bounds, out float t) && t <= distance && t < hit.distance)
-                    hit = new RaycastHit2D { collider = c, distance = t, point = origin + d * t };
+                    hit = new RaycastHit2D { collider = c, distance = t };
             }
             return hit.collider != null ? hit : new RaycastHit2D();
         }

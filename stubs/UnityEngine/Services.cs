@@ -14,7 +14,7 @@ namespace UnityEngine
         public static float fixedDeltaTime { get { return Engine.FrameTime; } }
     }
 
-    public enum KeyCode { None, Escape }
+    public enum KeyCode { Escape }
 
     public static class Input
     {
