@@ -92,24 +92,21 @@ namespace UnityEngine
                 rb.transform.position += (Vector3)(rb.velocity * dt);
             }
             List<Collider2D> colliders = Colliders();
+            var bodies = colliders.ConvertAll(c => c.attachedRigidbody);
+            var bounds = colliders.ConvertAll(c => c.bounds);
             var now = new HashSet<(Collider2D, Collider2D)>();
             for (int i = 0; i < colliders.Count; i++)
                 for (int j = i + 1; j < colliders.Count; j++)
-                {
-                    Collider2D a = colliders[i], b = colliders[j];
-                    Rigidbody2D ra = a.attachedRigidbody, rbb = b.attachedRigidbody;
-                    if ((ra == null && rbb == null) || ra == rbb) continue;
-                    if (Overlap(a.bounds, b.bounds)) now.Add((a, b));
-                }
+                    if ((bodies[i] != null || bodies[j] != null) && bodies[i] != bodies[j] && Overlap(bounds[i], bounds[j]))
+                        now.Add((colliders[i], colliders[j]));
             var began = new List<(Collider2D, Collider2D)>();
             foreach (var pair in now) if (!touching.Contains(pair)) began.Add(pair);
             touching = now;
-            foreach (Collider2D c in colliders)
+            for (int i = 0; i < colliders.Count; i++)
             {
-                Rigidbody2D rb = c.attachedRigidbody;
-                if (c.isTrigger || rb == null || rb.bodyType != RigidbodyType2D.Dynamic) continue;
-                foreach (Collider2D solid in colliders)
-                    if (!solid.isTrigger && !Moving(solid.attachedRigidbody)) PushOut(rb, c.bounds, solid.bounds);
+                if (colliders[i].isTrigger || bodies[i] == null || bodies[i].bodyType != RigidbodyType2D.Dynamic) continue;
+                for (int j = 0; j < colliders.Count; j++)
+                    if (!colliders[j].isTrigger && !Moving(bodies[j])) PushOut(bodies[i], colliders[i].bounds, bounds[j]);
             }
             foreach (var (a, b) in began)
             {
