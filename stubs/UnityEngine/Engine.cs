@@ -233,7 +233,7 @@ namespace UnityEngine
             foreach (Component c in go.components.ToArray())
             {
                 if (!(c is MonoBehaviour mb) || !mb.awoken) continue;
-                if (!on) coroutines.ForEach(r => { if (r.owner == mb) r.done = true; });
+                if (!on) StopCoroutines(mb);
                 if (mb.isEnabled) Send(mb, on ? "OnEnable" : "OnDisable");
             }
         }
@@ -337,7 +337,12 @@ namespace UnityEngine
         static void Kill(Component c)
         {
             c.destroyed = true;
-            foreach (Coroutine r in coroutines) if (r.owner == c) r.done = true;
+            StopCoroutines(c);
+        }
+
+        static void StopCoroutines(Component owner)
+        {
+            foreach (Coroutine r in coroutines) if (r.owner == owner) r.done = true;
         }
 
         // A live copy of the original's hierarchy: public and [SerializeField] fields of the scripts
