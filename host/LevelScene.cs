@@ -118,7 +118,15 @@ namespace GameHost
 
         static readonly Weapon.WeaponType[] Rifles = { Weapon.WeaponType.thompson, Weapon.WeaponType.ppsh, Weapon.WeaponType.mp40 };
         static readonly Weapon.WeaponType[] Pistols = { Weapon.WeaponType.tt, Weapon.WeaponType.nagan, Weapon.WeaponType.luger, Weapon.WeaponType.colt };
-        static readonly List<Weapon> rifles = new List<Weapon>(), pistols = new List<Weapon>();
+
+        // The hero's weapons of these types, in the hand.
+        static List<Weapon> Held(WeaponHandler handler, Weapon.WeaponType[] types)
+        {
+            var weapons = new List<Weapon>();
+            foreach (Transform t in handler.weapon_hand.transform)
+                if (System.Array.IndexOf(types, t.GetComponent<Weapon>().weaponType) >= 0) weapons.Add(t.GetComponent<Weapon>());
+            return weapons;
+        }
 
         static void Weapons(GameObject hero)
         {
@@ -127,14 +135,12 @@ namespace GameHost
             handler.knifeAttackDistance = 1f;
             handler.weapon_hand = Obj("Hand", hero.transform, 0.3f, 1.1f);
             GameObject bullet = Bullet("bullet", projectileController.shooter.player, 1 << EnemyLayer | 1 << GroundLayer);
-            rifles.Clear();
-            pistols.Clear();
-            foreach (Weapon.WeaponType type in Rifles) rifles.Add(MakeWeapon(handler, type, 10, bullet));
-            foreach (Weapon.WeaponType type in Pistols) pistols.Add(MakeWeapon(handler, type, 6, bullet));
+            foreach (Weapon.WeaponType type in Rifles) MakeWeapon(handler, type, 10, bullet);
+            foreach (Weapon.WeaponType type in Pistols) MakeWeapon(handler, type, 6, bullet);
             handler.knife = MakeWeapon(handler, Weapon.WeaponType.knife, 1, bullet);
-            handler.weaponList.Add(rifles[0]);
-            handler.weaponList.Add(pistols[0]);
-            handler.currentWeapon = rifles[0];
+            handler.weaponList.Add(Held(handler, Rifles)[0]);
+            handler.weaponList.Add(Held(handler, Pistols)[0]);
+            handler.currentWeapon = handler.weaponList[0];
         }
 
         static Weapon MakeWeapon(WeaponHandler handler, Weapon.WeaponType type, int clip, GameObject bullet)
@@ -202,10 +208,10 @@ namespace GameHost
             inventory.inventoryCanvas = inventoryCanvas;
             inventory.choosenItem = Art.Sprite("item_chosen");
             inventory.unchoosenItem = Art.Sprite("item");
-            inventory.weaponListRifle = new List<Weapon>(rifles);
-            inventory.weaponListPistol = new List<Weapon>(pistols);
-            foreach (Weapon weapon in rifles) Item(inventory, weapon.weaponType, () => inventory.SetWeaponRifle((int)weapon.weaponType));
-            foreach (Weapon weapon in pistols) Item(inventory, weapon.weaponType, () => inventory.SetWeaponPistol((int)weapon.weaponType));
+            inventory.weaponListRifle = Held(hero.GetComponent<WeaponHandler>(), Rifles);
+            inventory.weaponListPistol = Held(hero.GetComponent<WeaponHandler>(), Pistols);
+            foreach (Weapon weapon in inventory.weaponListRifle) Item(inventory, weapon.weaponType, () => inventory.SetWeaponRifle((int)weapon.weaponType));
+            foreach (Weapon weapon in inventory.weaponListPistol) Item(inventory, weapon.weaponType, () => inventory.SetWeaponPistol((int)weapon.weaponType));
             Button(hud, "Inventory", inventory.openInventory, tag: "Buttons");
         }
 
