@@ -14,7 +14,7 @@ namespace GameHost
     // wall at 130 that ends the way.
     public static partial class LevelScene
     {
-        public const int GroundLayer = 8, PlayerLayer = 9, EnemyLayer = 10, AllyLayer = 11;
+        const int GroundLayer = 8, PlayerLayer = 9, EnemyLayer = 10, AllyLayer = 11;
 
         public static void Build()
         {
@@ -163,7 +163,7 @@ namespace GameHost
             return weapon;
         }
 
-        public static GameObject Bullet(string name, projectileController.shooter shooter, int layers, float damage = 0)
+        static GameObject Bullet(string name, projectileController.shooter shooter, int layers, float damage = 0)
         {
             GameObject go = Obj(name);
             SpriteRenderer sprite = Sprite(go, name);
