@@ -370,8 +370,6 @@ public class MyEnemyController : MonoBehaviour
                     
                     if (hit.collider.CompareTag("Ally") && canAttack)
                     {
-                        OnStateChange(CharacterStates.attack);
-
                         if (transform.position.x >= hit.transform.position.x && _movementSettings.facingRight)
                         {
                             Flip();
@@ -381,6 +379,8 @@ public class MyEnemyController : MonoBehaviour
                         {
                             Flip();
                         }
+
+                        OnStateChange(CharacterStates.attack);
                     }
                     
                 }

@@ -12,6 +12,11 @@ public class OrckAttackController : MonoBehaviour, IAttack {
 		enemy = GetComponent<MyEnemyController>();
 	}
 
+	// The distance is checked every step while the enemy controller runs (a dormant enemy waits).
+	void FixedUpdate () {
+		if (enemy.enabled) PlayerDistanceControl();
+	}
+
 	public void Attack() {
 		enemy._animator.Play("attack", -1, 0f);
         enemy._movementSettings.velocity = Vector2.zero;
@@ -26,7 +31,6 @@ public class OrckAttackController : MonoBehaviour, IAttack {
 	}
 
 	public void OnStateCycle() {
-        PlayerDistanceControl();
         // A hit lands only between attackTimeToCheckHit and the clip end, at most once per cycle,
         // and never while the player is jumping or falling.
         if (enemy._animator.GetCurrentAnimatorStateInfo(0).normalizedTime >= enemy.attackTimeToCheckHit) {

@@ -10,6 +10,15 @@ public class RoarAttackController : MonoBehaviour, IAttack {
         enemy = GetComponent<MyEnemyController>();
     }
 
+    // The distance is checked every step while the enemy controller runs.
+    void FixedUpdate()
+    {
+        if (enemy.enabled)
+        {
+            PlayerDistanceControl();
+        }
+    }
+
     /// <summary>
     /// Restarts the attack clip from its first frame and turns the enemy toward the player.
     /// </summary>
@@ -32,7 +41,6 @@ public class RoarAttackController : MonoBehaviour, IAttack {
 
     public void OnStateCycle()
     {
-        PlayerDistanceControl();
         // Damage lands once per clip loop: after attackTimeToCheckHit of the clip and before it
         // ends, then canAttack blocks repeats.
         if (enemy._animator.GetCurrentAnimatorStateInfo(0).normalizedTime >= enemy.attackTimeToCheckHit && enemy.canAttack && enemy.playerIsNear)

@@ -7,10 +7,11 @@ public class EnemyTests : LevelTest
 {
     static MyEnemyController Enemy(string name) { return Find<MyEnemyController>(name); }
 
-    // Twenty units off, the enemy group switches the enemy on, as when the hero walks up to it.
-    static void Approach(string enemy, float x)
+    // Twenty units off, the enemy group switches the enemy on, as when the hero walks up to it;
+    // the orc is approached from the right, out of the way of the ranged enemy's first shot.
+    static void Approach(string enemy, float x, float from = -20)
     {
-        Place(Hero.gameObject, Find(enemy).transform.position.x - 20);
+        Place(Hero.gameObject, Find(enemy).transform.position.x + from);
         Wait(0.2f);
         Place(Hero.gameObject, x);
     }
@@ -87,8 +88,10 @@ public class EnemyTests : LevelTest
     }
 
     [Fact]
-    public void J22_Ranged_enemy_faces_the_hero_and_shoots_again_after_its_delay()
+    public void J22_Ranged_enemy_shoots_toward_the_ally_faces_the_hero_and_shoots_again_after_its_delay()
     {
+        // The first shot, at the level start, is at the ally on its left.
+        Assert.Equal(-8f, Find<projectileController>("enemy_bullet(Clone)").velocity.x);
         Approach("Goblin", 56);
         Wait(0.2f);
         MyEnemyController goblin = Enemy("Goblin");
@@ -103,34 +106,38 @@ public class EnemyTests : LevelTest
     }
 
     [Fact]
-    public void J23_Melee_enemies_hit_once_a_loop_while_near_and_patrol_when_he_leaves()
+    public void J23_Melee_enemies_hit_once_a_loop_while_near_patrol_when_he_leaves_and_attack_again_when_he_is_back()
     {
-        Approach("Orc", 76.2f);
-        Wait(1.75f);
-        Assert.Equal(75, Hero.Health);
-        Wait(0.8f);
+        MyEnemyController orc = Enemy("Orc");
+        Approach("Orc", 76.2f, 20);
+        WaitUntil(() => Hero.Health == 75, 2f);
+        Wait(0.9f);
         Assert.Equal(50, Hero.Health);
+        // He leaves in the middle of a loop, just after a blow, and comes back.
         Place(Hero.gameObject, 70);
         Wait(0.2f);
-        Assert.NotEqual(MyEnemyController.CharacterStates.attack, Enemy("Orc")._currentState);
+        Assert.NotEqual(MyEnemyController.CharacterStates.attack, orc._currentState);
+        Place(Hero.gameObject, orc.transform.position.x + 1.2f);
+        WaitUntil(() => Hero.Health == 25, 2f);
 
         Hero.AddHealth(100);
         Approach("Roar", 88.8f);
-        Wait(2.1f);
-        Assert.Equal(75, Hero.Health);
-        Wait(1f);
+        WaitUntil(() => Hero.Health == 75, 2f);
+        Wait(1.1f);
         Assert.Equal(50, Hero.Health);
         Place(Hero.gameObject, 84);
         Wait(0.2f);
         Assert.NotEqual(MyEnemyController.CharacterStates.attack, Enemy("Roar")._currentState);
         Wait(2f);
         Assert.Equal(50, Hero.Health);
+        Place(Hero.gameObject, Find("Roar").transform.position.x - 1.2f);
+        WaitUntil(() => Hero.Health == 25, 2f);
     }
 
     [Fact]
     public void J23_Orc_does_not_hit_the_hero_in_the_air()
     {
-        Approach("Orc", 75.8f);
+        Approach("Orc", 75.8f, 20);
         for (int i = 0; i < 150; i++)
         {
             if (Hero.transform.position.y < 0.5f) Place(Hero.gameObject, 75.8f, 1f);
