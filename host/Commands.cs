@@ -9,12 +9,14 @@ namespace GameHost
     // The typed commands: touches, keys, waiting and a text print of the screen.
     public static class Commands
     {
-        // Builds the first scene and runs its first frame, as the game's start shows the menu.
-        public static void Start()
+        // Builds the first scene and runs its first frame, as the game's start shows the menu; then
+        // opens the scene given, if any, with the managers that the menu made.
+        public static void Start(string scene = null)
         {
             MenuScenes.Register();
             Engine.LoadScene("MainMenu");
             Engine.Step();
+            if (scene != null && Engine.LoadScene(scene)) Engine.Step();
         }
 
         public static void Run(string line)

@@ -11,12 +11,12 @@ namespace GameHost
     // coins and a gem 12-16, a potion 18, a chest 21, a crate 24, a captive 27, eggs 30, a mine 34,
     // a trap 40; the ally 55, the ranged enemy 60, the orc 75 (dormant until the hero comes near),
     // the roar enemy 90, patrol points 3 units either side of each enemy; the WonArea at 110 and a
-    // wall at 130 that ends the way.
+    // wall at 130 that ends the way. The last level's win canvas has no WinContinue: WinNext ends it.
     public static partial class LevelScene
     {
         const int GroundLayer = 8, PlayerLayer = 9, EnemyLayer = 10, AllyLayer = 11;
 
-        public static void Build()
+        public static void Build(bool last = false)
         {
             Obj("SceneSettings").AddComponent<SimpleScenecontroller>().sceneType = SimpleScenecontroller.SceneType.game;
             GameObject sceneObject = Obj("SceneController");
@@ -39,7 +39,7 @@ namespace GameHost
 
             MyPlayerController hero = Hero(scene);
             Hud(scene, hero);
-            Menus(scene);
+            Menus(scene, last);
             Obj("FPS").AddComponent<fps>();
             Bombing(scene, hero);
             Enemies();
@@ -222,7 +222,7 @@ namespace GameHost
             inventory.items.Add(item);
         }
 
-        static void Menus(SceneController scene)
+        static void Menus(SceneController scene, bool last)
         {
             Color on = new Color(1f, 0.84f, 0f), off = new Color(0.5f, 0.5f, 0.5f);
             Canvas win = Canvas("WinCanvas", false, "WinCanvas");
@@ -242,7 +242,7 @@ namespace GameHost
             Text(win, "WinText", UIInfo.TextType.WinText);
             CanvasMenuController winMenu = win.gameObject.AddComponent<CanvasMenuController>();
             Button(win, "WinNext", winMenu.setNextLevel);
-            Button(win, "WinContinue", scene.LevelIsWon, UIInfo.ButtonType.ContinueInScene);
+            if (!last) Button(win, "WinContinue", scene.LevelIsWon, UIInfo.ButtonType.ContinueInScene);
             Button(win, "WinReplay", winMenu.setReplay, UIInfo.ButtonType.Replay);
             Button(win, "WinExit", winMenu.setExit, UIInfo.ButtonType.Exit);
             Button(win, "WinDifficulty", winMenu.ChangeLevelOfDifficucl, UIInfo.ButtonType.ChangeLevelDifficult);

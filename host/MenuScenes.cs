@@ -17,7 +17,32 @@ namespace GameHost
             Engine.RegisterScene("endscene", () => Page(UIInfo.ButtonType.Exit, "MainMenu", UIInfo.TextType.EndText));
             Engine.RegisterScene("levels", Levels);
             Engine.RegisterScene("loading", Loading);
-            for (int level = 1; level <= 12; level++) Engine.RegisterScene(level.ToString(), LevelScene.Build);
+            for (int level = 1; level <= 12; level++)
+            {
+                bool last = level == 12;
+                Engine.RegisterScene(level.ToString(), () => LevelScene.Build(last));
+            }
+            Engine.RegisterScene("test", Test);
+        }
+
+        // The level's layout with the scripts' small handlers: MyButton, test and UIController.
+        static void Test()
+        {
+            LevelScene.Build();
+            Canvas canvas = Canvas("Test", true);
+            Text label = Text(canvas, "Label");
+            MyButton myButton = label.gameObject.AddComponent<MyButton>();
+            myButton.text = label;
+            Button(canvas, "Press", myButton.Pressed);
+            Button(canvas, "Release", myButton.isNotPressed);
+            GameObject mover = Obj("Mover", null, -5, 3);
+            Sprite(mover, "mover");
+            Body(mover, RigidbodyType2D.Dynamic, 0f);
+            Button(canvas, "Move", mover.AddComponent<test>().GOMove);
+            Image health = Image(canvas, "TestHealth", "health_bar");
+            UIController ui = health.gameObject.AddComponent<UIController>();
+            ui.healthUI = health;
+            Button(canvas, "UpdateHealth", ui.UpdateUI);
         }
 
         static void SceneSettings(SimpleScenecontroller.SceneType type)

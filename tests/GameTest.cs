@@ -6,20 +6,20 @@ using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-// Each test starts the game at MainMenu, as the host does, with a fresh PlayerPrefs file, and ends
-// with no error raised by any script.
+// Each test starts the game at MainMenu, as the host does (then the scene given, if any), with a
+// fresh PlayerPrefs file, and ends with no error raised by any script.
 public abstract class GameTest : IDisposable
 {
     protected readonly StringWriter Output = new StringWriter();
     readonly TextWriter console = Console.Out;
 
-    protected GameTest()
+    protected GameTest(string scene = null)
     {
         Engine.Reset();
         PlayerPrefs.path = Path.GetTempFileName();
         Console.SetOut(Output);
         Prepare();
-        Commands.Start();
+        Commands.Start(scene);
     }
 
     // Saved progress and settings that a test wants before the game starts.

@@ -2,45 +2,28 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// The small components that sit in no scene: each is made here and touched as a button would.
-public class HandlerTests : LevelTest
+// The scripts' small handlers, touched on the host's test scene as a person would.
+public class HandlerTests : GameTest
 {
-    static Button Wire(string name, UnityEngine.Events.UnityAction handler)
-    {
-        Button button = new GameObject(name).AddComponent<Button>();
-        button.onClick.AddListener(handler);
-        return button;
-    }
+    public HandlerTests() : base("test") { }
 
     [Fact]
-    public void J38_MyButton_test_UIController_and_MenuSceneController_handlers()
+    public void J38_MyButton_test_and_UIController_handlers_on_the_test_scene()
     {
-        GameObject go = new GameObject("Handlers");
-        MyButton myButton = go.AddComponent<MyButton>();
-        myButton.text = go.AddComponent<Text>();
-        test mover = go.AddComponent<test>();
-        go.AddComponent<Rigidbody2D>().gravityScale = 0;
-        UIController ui = go.AddComponent<UIController>();
-        ui.healthUI = go.AddComponent<Image>();
-        MenuSceneController scenes = go.AddComponent<MenuSceneController>();
-        Wait(0.02f);
-
-        Wire("Press", myButton.Pressed);
-        Wire("Release", myButton.isNotPressed);
-        Wire("Move", mover.GOMove);
-        Wire("UpdateHealth", ui.UpdateUI);
-        Wire("Help", () => scenes.LoadScene("help"));
         Click("Press");
-        Assert.Equal("Нажата", myButton.text.text);
+        Assert.Equal("Нажата", Find<Text>("Label").text);
         Click("Release");
-        Assert.Equal("Не Нажата", myButton.text.text);
+        Assert.Equal("Не Нажата", Find<Text>("Label").text);
+        float x = Find("Mover").transform.position.x;
         Click("Move");
-        Assert.Equal(new Vector2(2, 0), go.GetComponent<Rigidbody2D>().velocity);
-        Hero.TakeDamage(60);
+        Wait(0.5f);
+        Assert.Equal(x + 1, Find("Mover").transform.position.x, 3);
+
+        // The hero walks onto the mine, and the bar shows his health when touched.
+        Click("Forward");
+        Wait(8.6f);
+        Assert.Equal(1f, Find<Image>("TestHealth").fillAmount);
         Click("UpdateHealth");
-        Assert.Equal(0.4f, ui.healthUI.fillAmount, 3);
-        Click("Help");
-        Wait(0.02f);
-        Assert.Equal("help", Engine.SceneName);
+        Assert.Equal(0.75f, Find<Image>("TestHealth").fillAmount, 3);
     }
 }

@@ -131,8 +131,14 @@ public class LevelTests : LevelTest
         Click("WinNext");
         Wait(1.2f);
         Assert.Equal("2", Engine.SceneName);
+        // The last level's win canvas offers no WinContinue; WinNext leads to the end.
         GameManager.Instance.level = 12;
         Find<Canvas>("WinCanvas").enabled = true;
+        Click("WinReplay");
+        Wait(1.2f);
+        Assert.Equal("12", Engine.SceneName);
+        Find<Canvas>("WinCanvas").enabled = true;
+        Assert.Null(Find("WinContinue"));
         Click("WinNext");
         Wait(0.1f);
         Assert.Equal("endscene", Engine.SceneName);
