@@ -49,11 +49,8 @@ namespace GameHost
             Sprite(go, name.ToLower());
             Box(go, 0.8f, 1.8f, 0.9f);
             Body(go, RigidbodyType2D.Dynamic, 60f);
-            var controller = new RuntimeAnimatorController();
-            foreach (var s in new[] { ("idle", 1f), ("patrol", 1f), ("attack", attackLength), ("hit", 0.4f), ("flee", 1f) })
-                controller.AddState(0, s.Item1, Art.Anim(name.ToLower() + "_" + s.Item1, s.Item2));
-            controller.AddState(0, "death", Art.Anim("enemy_death", 1f));
-            go.AddComponent<Animator>().runtimeAnimatorController = controller;
+            Animator(go, name.ToLower() + "_", ("idle", 1f), ("patrol", 1f), ("attack", attackLength), ("hit", 0.4f), ("flee", 1f))
+                .runtimeAnimatorController.AddState(0, "death", Art.Anim("enemy_death", 1f));
 
             MyEnemyController enemy = go.AddComponent<MyEnemyController>();
             enemy.distanceToAttack = distanceToAttack;
@@ -90,16 +87,13 @@ namespace GameHost
             GameObject trap = Obj("Trap", null, 40, 0.2f);
             Sprite(trap, "trap");
             trap.AddComponent<AudioSource>();
-            var controller = new RuntimeAnimatorController();
-            foreach (var s in new[] { ("Idle", 1f), ("Loading", 0.5f), ("Active", 0.5f), ("Off", 0.5f) })
-                controller.AddState(0, s.Item1, Art.Anim("trap_" + s.Item1.ToLower(), s.Item2));
+            Animator animator = Animator(trap, "trap_", ("Idle", 1f), ("Loading", 0.5f), ("Active", 0.5f), ("Off", 0.5f));
+            RuntimeAnimatorController controller = animator.runtimeAnimatorController;
             // The trap's timer parameters, counted down by its script, drive the cycle.
             controller.AddTransition(0, "Idle", "Loading", null, a => a.GetFloat("TimeIdle") <= 0f);
             controller.AddTransition(0, "Loading", "Active", null, a => a.GetFloat("TimeLoading") <= 0f);
             controller.AddTransition(0, "Active", "Off", null, a => a.GetFloat("TimeActive") <= 0f);
             controller.AddTransition(0, "Off", "Idle", null, a => a.GetFloat("TimeIdle") > 0f);
-            Animator animator = trap.AddComponent<Animator>();
-            animator.runtimeAnimatorController = controller;
             animator.enabled = false;
             trapController trapScript = trap.AddComponent<trapController>();
             trapScript.enabled = false;
