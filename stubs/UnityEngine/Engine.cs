@@ -56,24 +56,26 @@ namespace UnityEngine
         // Builds the scene registered under this name at once, then wakes its objects.
         public static bool LoadScene(string name)
         {
-            if (!scenes.TryGetValue(name, out Action builder))
-            {
-                Debug.LogError("Scene '" + name + "' couldn't be loaded: no scene is registered under that name");
-                return false;
-            }
+            if (!Registered(name)) return false;
             foreach (GameObject go in Objects.ToArray()) if (!go.transform.root.gameObject.kept) DestroyNow(go);
             Physics2D.Clear(); Camera.Clear();
             SceneName = name;
             building = true;
-            try { builder(); } finally { building = false; }
+            try { scenes[name](); } finally { building = false; }
             foreach (GameObject go in Objects.ToArray()) Wake(go);
             return true;
         }
 
         internal static void RequestScene(string name)
         {
-            if (scenes.ContainsKey(name)) pendingScene = name;
-            else Debug.LogError("Scene '" + name + "' couldn't be loaded: no scene is registered under that name");
+            if (Registered(name)) pendingScene = name;
+        }
+
+        static bool Registered(string name)
+        {
+            if (scenes.ContainsKey(name)) return true;
+            Debug.LogError("Scene '" + name + "' couldn't be loaded: no scene is registered under that name");
+            return false;
         }
 
         public static void Run(float seconds)
