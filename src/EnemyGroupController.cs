@@ -34,7 +34,7 @@ public class EnemyGroupController : MonoBehaviour {
 		   if (enemy == null) continue;
 		   if (enemy.dead) continue;
 
-		   if (Mathf.Abs(enemy.transform.position.x - PlayerPosition.position.x) > enableDistance) {
+		   if (Mathf.Abs(enemy.transform.position.x - PlayerPosition.position.x) <= enableDistance) {
 		   		if (!enemy.isActiveAndEnabled) {
                   enemy.gameObject.SetActive(true);
 				}

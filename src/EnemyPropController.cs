@@ -38,8 +38,8 @@ public class EnemyPropController : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Started by name from BombingController. Firing is skipped while the player is invisible to
-	/// enemies.
+	/// Started by name from BombingController. While the player is invisible to enemies, firing is
+	/// skipped and the prop is hidden again.
 	/// </summary>
 	IEnumerator PlayProps() {
 		prop = GetRandomdProp();
@@ -56,6 +56,10 @@ public class EnemyPropController : MonoBehaviour {
 		yield return new WaitForSeconds(delayToOpenFire);
 		if (!GameManager.Instance.InvisibleForEnemy) {
 		    StartCoroutine("fire", 0.1f);
+	    } else {
+		    prop.SetActive(false);
+		    prop = null;
+		    enemyPropsCanvas.enabled = false;
 	    }
 	}
 

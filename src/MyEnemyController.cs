@@ -330,6 +330,8 @@ public class MyEnemyController : MonoBehaviour
 			// Attacks only in range, when allowed and while the player is visible to enemies.
 			if (Vector2.Distance (transform.position, PlayerPosition.position) <= distanceToAttack && canAttack && !GameManager.Instance.InvisibleForEnemy)
 			{
+				// Stopped first, since Flip keeps the facing of an enemy that moves that way.
+				_movementSettings.velocity = Vector2.zero;
 				if (transform.position.x >= PlayerPosition.position.x && _movementSettings.facingRight)
 				{
 					Flip ();
@@ -370,6 +372,7 @@ public class MyEnemyController : MonoBehaviour
                     
                     if (hit.collider.CompareTag("Ally") && canAttack)
                     {
+                        _movementSettings.velocity = Vector2.zero;
                         if (transform.position.x >= hit.transform.position.x && _movementSettings.facingRight)
                         {
                             Flip();

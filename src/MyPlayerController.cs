@@ -288,7 +288,6 @@ public class MyPlayerController : MonoBehaviour
                     else
                     {
                         currentState = CharacterStates.attack;
-                        weaponHandler.FireCurrentWeapon(_movementSettings.facingRight);
                         if (fire != null)
                             fire(_movementSettings.facingRight);
                         // Blocks SetVelocityX until the next state change clears the flag.

@@ -56,7 +56,7 @@ public class SaveLoad : MonoBehaviour
         if (PlayerPrefs.HasKey("engLanguage"))
             GameManager.Instance.engLanguage = PlayerPrefs.GetInt("engLanguage");
         else
-            GameManager.Instance.level = 1;
+            GameManager.Instance.engLanguage = 0;
 
         if (PlayerPrefs.HasKey("firstWeapon"))
             GameManager.Instance.firstWeapon = PlayerPrefs.GetInt("firstWeapon");

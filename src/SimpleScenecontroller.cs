@@ -20,7 +20,7 @@ public class SimpleScenecontroller : MonoBehaviour
 	void SetMusic()
 	{
 		// Menu and loading scenes both play the main theme, and game scenes play music_1.
-		AudioClip mus = new AudioClip ();
+		AudioClip mus = null;
 		switch (sceneType) 
 		{
 			case SceneType.menu:

@@ -106,14 +106,14 @@ public class WeaponHandler : MonoBehaviour
     }
 
     /// <summary>
-    /// Stores slot contents as WeaponType ints and needs at least two slots. If currentWeapon is
-    /// not in the list, choosenWeapon is stored as -1.
+    /// Stores slot contents as WeaponType ints and needs at least two slots. While the knife is
+    /// out, choosenWeapon is the slot of the gun it replaced.
     /// </summary>
     public void SaveWeaponSettings()
     {
         GameManager.Instance.firstWeapon =(int) weaponList[0].weaponType;
         GameManager.Instance.secondWeapon = (int) weaponList[1].weaponType;
-        GameManager.Instance.choosenWeapon = weaponList.IndexOf(currentWeapon);
+        GameManager.Instance.choosenWeapon = weaponList.IndexOf(currentWeapon == knife ? previousWeapon : currentWeapon);
     }
     public void ChangeWeapon()
     {

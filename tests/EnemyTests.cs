@@ -7,9 +7,9 @@ public class EnemyTests : LevelTest
 {
     static MyEnemyController Enemy(string name) { return Find<MyEnemyController>(name); }
 
-    // Twenty units off, the enemy group switches the enemy on, as when the hero walks up to it;
+    // Ten units off, the enemy group switches the enemy on, as when the hero walks up to it;
     // the orc is approached from the right, out of the way of the ranged enemy's first shot.
-    static void Approach(string enemy, float x, float from = -20)
+    static void Approach(string enemy, float x, float from = -10)
     {
         Place(Hero.gameObject, Find(enemy).transform.position.x + from);
         Wait(0.2f);
@@ -51,6 +51,10 @@ public class EnemyTests : LevelTest
         Wait(0.2f);
         Assert.Equal(Weapon.WeaponType.knife, Weapons.currentWeapon.weaponType);
         Assert.Equal(Weapon.WeaponType.thompson, Weapons.previousWeapon.weaponType);
+        // The inventory saves the slot of the gun that the knife stands in for.
+        Click("Inventory");
+        Click("Inventory");
+        Assert.Equal(0, GameManager.Instance.choosenWeapon);
         Click("Fire");
         Assert.True(Enemy("Roar").dead);
         Wait(0.3f);
@@ -64,6 +68,9 @@ public class EnemyTests : LevelTest
         Wait(0.2f);
         Assert.False(Find("Roar").activeSelf);
         Assert.False(Enemy("Orc").enabled);
+        Place(Hero.gameObject, 70);
+        Wait(0.2f);
+        Assert.False(Find("Roar").activeSelf);
         Approach("Roar", 68);
         Assert.True(Find("Roar").activeSelf);
         Assert.True(Enemy("Orc").enabled && Find<Collider2D>("Orc").enabled);
@@ -103,6 +110,14 @@ public class EnemyTests : LevelTest
         float first = Time.time;
         WaitUntil(() => Hero.Health == 80, 3f);
         Assert.True(Time.time - first >= 1.5f);
+
+        // With the ally gone, a goblin walking right turns to the hero behind it before it shoots.
+        Place(Hero.gameObject, 48);
+        WaitUntil(() => Find("Ally") == null, 30f);
+        WaitUntil(() => goblin.canAttack && goblin._currentState == MyEnemyController.CharacterStates.patrol && goblin._movementSettings.velocity.x > 0, 15f);
+        Place(Hero.gameObject, goblin.transform.position.x - 4);
+        Wait(0.2f);
+        Assert.False(goblin._movementSettings.facingRight);
     }
 
     [Fact]
@@ -121,7 +136,8 @@ public class EnemyTests : LevelTest
         WaitUntil(() => Hero.Health == 25, 2f);
 
         Hero.AddHealth(100);
-        Approach("Roar", 88.8f);
+        Approach("Roar", 84);
+        Place(Hero.gameObject, Find("Roar").transform.position.x - 1.2f);
         WaitUntil(() => Hero.Health == 75, 2f);
         Wait(1.1f);
         Assert.Equal(50, Hero.Health);
