@@ -51,14 +51,18 @@ public class EnemyTests : LevelTest
         Wait(0.2f);
         Assert.Equal(Weapon.WeaponType.knife, Weapons.currentWeapon.weaponType);
         Assert.Equal(Weapon.WeaponType.thompson, Weapons.previousWeapon.weaponType);
-        // The inventory saves the slot of the gun that the knife stands in for.
-        Click("Inventory");
+        // The inventory saves the slot of the gun that the knife stands in for, and a gun chosen for
+        // that slot is the one that comes back after the knife.
         Click("Inventory");
         Assert.Equal(0, GameManager.Instance.choosenWeapon);
+        Click("ppsh");
+        Click("Inventory");
+        Wait(0.2f);
+        Assert.Equal(Weapon.WeaponType.knife, Weapons.currentWeapon.weaponType);
         Click("Fire");
         Assert.True(Enemy("Roar").dead);
         Wait(0.3f);
-        Assert.Equal(Weapon.WeaponType.thompson, Weapons.currentWeapon.weaponType);
+        Assert.Equal(Weapon.WeaponType.ppsh, Weapons.currentWeapon.weaponType);
         Assert.False(Weapons.knife.gameObject.activeSelf);
     }
 
