@@ -113,8 +113,10 @@ public class WeaponHandler : MonoBehaviour
     {
         GameManager.Instance.firstWeapon =(int) weaponList[0].weaponType;
         GameManager.Instance.secondWeapon = (int) weaponList[1].weaponType;
-        GameManager.Instance.choosenWeapon = weaponList.IndexOf(currentWeapon == knife ? previousWeapon : currentWeapon);
+        GameManager.Instance.choosenWeapon = weaponList.IndexOf(GunInHand);
     }
+    // The knife stands in for the gun it replaced, so that gun's slot counts as the one in hand.
+    public Weapon GunInHand { get { return currentWeapon == knife ? previousWeapon : currentWeapon; } }
     public void ChangeWeapon()
     {
         StartCoroutine("startWeaponChanging");

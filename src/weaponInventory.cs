@@ -34,9 +34,8 @@ public class weaponInventory : MonoBehaviour {
                // The slot index is read before the slot is replaced. SetWeapon is called only when
                // the player holds slot 0, or the knife in its place; otherwise only the list entry
                // changes.
-               WeaponHandler wpnHandler = SceneController.Instance._playerController.WeaponHandler;
-               int current_ind = wpnHandler.weaponList
-                    .IndexOf(wpnHandler.currentWeapon == wpnHandler.knife ? wpnHandler.previousWeapon : wpnHandler.currentWeapon);
+               int current_ind = SceneController.Instance._playerController.WeaponHandler.weaponList
+                    .IndexOf(SceneController.Instance._playerController.WeaponHandler.GunInHand);
                 Weapon curr_wpn = wpn;
                 SceneController.Instance._playerController.WeaponHandler.weaponList[0] = wpn;
                 if(current_ind == 0)
@@ -54,9 +53,8 @@ public class weaponInventory : MonoBehaviour {
         {
             if ((int)wpn.weaponType == wpnType)
             {
-                WeaponHandler wpnHandler = SceneController.Instance._playerController.WeaponHandler;
-                int current_ind = wpnHandler.weaponList
-                    .IndexOf(wpnHandler.currentWeapon == wpnHandler.knife ? wpnHandler.previousWeapon : wpnHandler.currentWeapon);
+                int current_ind = SceneController.Instance._playerController.WeaponHandler.weaponList
+                    .IndexOf(SceneController.Instance._playerController.WeaponHandler.GunInHand);
                 Weapon curr_wpn = wpn;
                 // Same rule as the rifle, for slot 1.
                 SceneController.Instance._playerController.WeaponHandler.weaponList[1] = wpn;
